@@ -32,10 +32,9 @@ public class Potree : IThreeReference, IAsyncDisposable
 
     private async Task RegisterAsync()
     {
-        // The imported module reference is replaced by the object its create function returns, so
-        // the module reference itself is never disposed.
-        _reference = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/PNextThreeLoader/js/potree.interop.js");
-        _reference = await _reference.InvokeAsync<IJSObjectReference>("create");
+        // The module reference is disposed once its create function has returned the object kept here.
+        await using var module = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/PNextThreeLoader/js/potree.interop.js");
+        _reference = await module.InvokeAsync<IJSObjectReference>("create");
     }
 
     public async ValueTask DisposeAsync()

@@ -33,9 +33,9 @@ public class PotreeExport : IThreeReference, IAsyncDisposable
 
     private async Task RegisterAsync(Potree potree)
     {
-        // As in Potree, the module reference is overwritten by the created export object.
-        _reference = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/PNextThreeLoader/js/potree-export.js");
-        _reference = await _reference.InvokeAsync<IJSObjectReference>("create", potree.Reference);
+        // As in Potree, the module reference is disposed once the export object is created.
+        await using var module = await JSRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/PNextThreeLoader/js/potree-export.js");
+        _reference = await module.InvokeAsync<IJSObjectReference>("create", potree.Reference);
     }
 
     public async ValueTask DisposeAsync()
