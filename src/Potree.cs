@@ -47,8 +47,7 @@ public class Potree : IThreeReference, IAsyncDisposable
 
     public async Task<PointCloudGroup> CreatePointCloudGroupAsync()
     {
-        PointCloudGroup group = await PointCloudGroup.CreateAsync(this);
-        return group;
+        return await PointCloudGroup.CreateAsync(this);
     }
 
     public async Task LoadPointCloudAsync(PointCloudGroup group, string path, string filename, string uniqueName)
