@@ -34,7 +34,7 @@ namespace PNextThreeLoader
             await base.DisposeAsync();
         }
         /// <summary>
-        /// Must run before any call through Reference; Create does this.
+        /// Must run before any call through Reference; CreateAsync does this.
         /// </summary>
         public async Task RegisterAsync()
         {
